@@ -466,7 +466,7 @@ namespace MoodLight {
                             // Draws two triangles from four corner vertices with indices 0,1,2 and
                             // 1,2,3. Corner 3 takes mixed components from the three fade colours.
                             // Culling is off, so winding order does not matter.
-                            this.GraphicsDevice.DrawUserIndexedPrimitives(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, pointList, 0, 4, triangleStripIndices, 0, 2);
+                            this.GraphicsDevice.DrawUserIndexedPrimitives(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleStrip, pointList, 0, 4, triangleStripIndices, 0, 2);
                         }
                         break;
                     case MoodEnum.Strobo:
@@ -610,7 +610,7 @@ namespace MoodLight {
                         foreach (Microsoft.Xna.Framework.Graphics.EffectPass pass in this.basicEffect.CurrentTechnique.Passes) {
                             pass.Apply();
                             this.GraphicsDevice.RasterizerState = this.rasterizerState;
-                            this.GraphicsDevice.DrawUserIndexedPrimitives(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, this.pointList, 0, 4, this.triangleStripIndices, 0, 2);
+                            this.GraphicsDevice.DrawUserIndexedPrimitives(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleStrip, this.pointList, 0, 4, this.triangleStripIndices, 0, 2);
                         }
                         spriteBatch.Begin();
                         spriteBatch.Draw(textures[0], viewportCenter, null, Microsoft.Xna.Framework.Color.White, 0, new Microsoft.Xna.Framework.Vector2(this.textures[0].Width * 0.5f, this.textures[0].Height * 0.5f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
