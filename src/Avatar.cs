@@ -158,7 +158,10 @@ namespace MoodLight
         public void RemoveAvatarDescription()
         {
             avatarDescription = null;
-            avatarRenderer.Dispose();
+            // The renderer exists only once the description was fetched, which waits until the
+            // menus are closed; a player can sign out before that.
+            if (avatarRenderer != null)
+                avatarRenderer.Dispose();
             avatarRenderer = null;
         }
 
