@@ -1,6 +1,7 @@
 // Stand-in for the Xbox 360 controller, which this machine does not have: an SDL2 virtual game
 // controller in the game's own process, opened through the SDL library that MonoGame loads.
-// MonoGame sees it as the pad of PlayerIndex.One. Its Start button is held while Enter is held;
+// MonoGame sees it as the pad of PlayerIndex.One. Its Start button is held while Enter is held,
+// until a profile is signed in on it, so that Enter joins but is not read twice in the menus;
 // every other control has keys in the game already.
 using System;
 using System.Runtime.InteropServices;
@@ -51,11 +52,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Holds Start while the keyboard's Enter key is held.
+        /// Holds Start while the keyboard's Enter key is held and nobody is signed in on the pad.
         /// </summary>
         public static void Update()
         {
-            SetStart(Keyboard.GetState().IsKeyDown(Keys.Enter));
+            SetStart(Keyboard.GetState().IsKeyDown(Keys.Enter) && Gamer.SignedInGamers[PlayerIndex.One] == null);
         }
 
         internal static void SetStart(bool held)
