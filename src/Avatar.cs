@@ -59,8 +59,8 @@ namespace MoodLight
             avatarAnimations[7] = new AvatarAnimation(AvatarAnimationPreset.Stand7);
             avatarAnimations[8] = new AvatarAnimation(AvatarAnimationPreset.Celebrate);
             avatarAnimations[9] = new AvatarAnimation(AvatarAnimationPreset.Clap);
-            avatarAnimations[11] = new AvatarAnimation(AvatarAnimationPreset.MaleLaugh);
-            avatarAnimations[10] = new AvatarAnimation(AvatarAnimationPreset.MaleSurprised);
+            avatarAnimations[11] = new AvatarAnimation(AvatarAnimationPreset.MaleConfused);
+            avatarAnimations[10] = new AvatarAnimation(AvatarAnimationPreset.MaleCry);
 
             // Setup the avatar animations
             blendedAnimation = new AvatarBlendedAnimation(avatarAnimations[0]);

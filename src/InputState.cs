@@ -41,6 +41,8 @@ namespace MoodLight
 
             CurrentGamePadStates = new GamePadState[MaxInputs];
             LastGamePadStates = new GamePadState[MaxInputs];
+
+            GamePadWasConnected = new bool[MaxInputs];
         }
 
         public void Update()

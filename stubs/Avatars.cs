@@ -20,8 +20,8 @@ namespace Microsoft.Xna.Framework.GamerServices
         Stand7,
         Celebrate,
         Clap,
-        MaleLaugh,
-        MaleSurprised,
+        MaleCry,
+        MaleConfused,
     }
 
     public enum AvatarRendererState

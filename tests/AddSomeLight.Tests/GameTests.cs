@@ -46,6 +46,7 @@ namespace AddSomeLight.Tests
 
             Assert.Equal(PlayerIndex.One, Assert.Single(Gamer.SignedInGamers).PlayerIndex);
             Assert.Equal(new[] { PlayerIndex.One }, GameSettings.JoinedPlayers);
+            Assert.False(this.game.Field<InputState>(this.game.ScreenManager, "input").GamePadWasConnected[(int)PlayerIndex.One]);
             this.game.Press(Keys.Down);
             Assert.Equal(1, this.SelectedEntry);
         }
