@@ -39,10 +39,10 @@ namespace MoodLight {
         private short[] triangleStripIndices;
         private Microsoft.Xna.Framework.Graphics.RasterizerState rasterizerState;
         private int points = 4;
-        private Avatar[] avatars = new Avatar[4];
+        private Avatar[] avatars = new Avatar[GameSettings.NrOfAvatars];
         private System.EventHandler<Microsoft.Xna.Framework.GamerServices.SignedInEventArgs> gamerSignedInHandler;
         private System.EventHandler<Microsoft.Xna.Framework.GamerServices.SignedOutEventArgs> gamerSignedOutHandler;
-        private bool avaliableControllers;
+        private bool availableControllers;
         private bool lastSpacePressed;
         private int loadedMode = -1;
         private Microsoft.Xna.Framework.Vector2 lastPosition = Microsoft.Xna.Framework.Vector2.Zero;
@@ -79,8 +79,8 @@ namespace MoodLight {
         protected override void Initialize() {
             this.uiAlpha = 1f;
             this.uiWait = 1f;
-            GameSettings.ModeExtras = new float[12];
-            GameSettings.FadeSpeeds = new float[12];
+            GameSettings.ModeExtras = new float[(int)MoodEnum.enumLength];
+            GameSettings.FadeSpeeds = new float[(int)MoodEnum.enumLength];
             // Everything is laid out for 1920x1080 and scaled by the display width. For example, a
             // 1280-wide display gives a scale of about 0.667 and a 1280x720 back buffer.
             GameSettings.Scale = this.graphics.GraphicsDevice.DisplayMode.Width / 1920f;
@@ -89,7 +89,7 @@ namespace MoodLight {
             this.graphics.ApplyChanges();
             GameSettings.ScreenResolution = new Microsoft.Xna.Framework.Point(this.graphics.PreferredBackBufferWidth, this.graphics.PreferredBackBufferHeight);
             this.viewportCenter = new Microsoft.Xna.Framework.Vector2(this.graphics.GraphicsDevice.Viewport.Width * 0.5f, this.graphics.GraphicsDevice.Viewport.Height * 0.5f);
-            GameSettings.CurrentAvatarAnimation = new AnimationType[4];
+            GameSettings.CurrentAvatarAnimation = new AnimationType[GameSettings.NrOfAvatars];
             this.speedMultiplier = 2f;
             // The three fade channels start in different colours and states so they stay out of
             // phase: 0 starts toward red, 1 toward green, 2 toward blue.
@@ -272,11 +272,11 @@ namespace MoodLight {
             }
             GameSettings.HasFocus = IsActive;
             screenManager.Update(elapsedTime);
-            avaliableControllers = false;
+            availableControllers = false;
             for (int i = 0; i < 4; i++) {
                 Microsoft.Xna.Framework.PlayerIndex playerIndex = (Microsoft.Xna.Framework.PlayerIndex)i;
                 // Only pads that have not joined are scanned. A connected pad without Start held
-                // sets avaliableControllers, which shows the "press Start to join" hint.
+                // sets availableControllers, which shows the "press Start to join" hint.
                 if (!GameSettings.JoinedPlayers.Contains(playerIndex) && Microsoft.Xna.Framework.Input.GamePad.GetCapabilities(playerIndex).IsConnected) {
                     Microsoft.Xna.Framework.Input.GamePadState state = Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex);
                     if (state.IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.Start)) {
@@ -287,7 +287,7 @@ namespace MoodLight {
                             Microsoft.Xna.Framework.GamerServices.Guide.ShowSignIn(1, false);
                         }
                     } else {
-                        avaliableControllers = true;
+                        availableControllers = true;
                     }
                 }
             }
@@ -337,7 +337,7 @@ namespace MoodLight {
                     GameSettings.CurrentMode++;
                     // Wraps after the 12th mode so CurrentMode stays a valid index into the
                     // per-mode arrays.
-                    if (GameSettings.CurrentMode >= 12)
+                    if (GameSettings.CurrentMode >= (int)MoodEnum.enumLength)
                         GameSettings.CurrentMode = 0;
                 }
                 LoadMood((MoodEnum)GameSettings.CurrentMode);
@@ -352,14 +352,14 @@ namespace MoodLight {
             foreach (Microsoft.Xna.Framework.PlayerIndex playerIndex in GameSettings.JoinedPlayers) {
                 if (Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).Buttons.Back == Microsoft.Xna.Framework.Input.ButtonState.Pressed
                           || Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).Buttons.A == Microsoft.Xna.Framework.Input.ButtonState.Pressed
-                          || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.A) && playerIndex == 0)
-                          || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape) && playerIndex == 0)) {
+                          || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.A) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)
+                          || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Escape) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)) {
                     if (!screenManager.HasScreen)
                         screenManager.AddScreen(new LightOptionsScreen("", false));
                 }
                 if (Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.DPadRight)
                                   || Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.RightThumbstickRight)
-                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) && playerIndex == 0)) {
+                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Right) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)) {
                     // Held input adjusts the value by 0.5 per second, so moving across the full
                     // 0..1 range takes two seconds. The value is clamped so the bar textures and
                     // fade maths stay in range.
@@ -368,26 +368,26 @@ namespace MoodLight {
                     uiAlpha = 1f;
                 } else if (Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.DPadLeft)
                                   || Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.RightThumbstickLeft)
-                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) && playerIndex == 0)) {
+                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Left) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)) {
                     GameSettings.FadeSpeeds[GameSettings.CurrentMode] = Microsoft.Xna.Framework.MathHelper.Clamp(GameSettings.FadeSpeeds[GameSettings.CurrentMode] - elapsedTime * 0.5f, 0f, 1f);
                     uiWait = 1f;
                     uiAlpha = 1f;
                 } else if (Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.DPadDown)
                                   || Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.RightThumbstickDown)
-                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && playerIndex == 0)) {
+                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Down) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)) {
                     GameSettings.ModeExtras[GameSettings.CurrentMode] = Microsoft.Xna.Framework.MathHelper.Clamp(GameSettings.ModeExtras[GameSettings.CurrentMode] - elapsedTime * 0.5f, 0f, 1f);
                     // In these modes the vertical control picks a fixed hue. Forcing fade speed to
                     // 0 makes Draw use GetColorFromFloat instead of the cycling fade colour.
-                    if (GameSettings.CurrentMode == 0 || GameSettings.CurrentMode == 6 || GameSettings.CurrentMode == 7 || GameSettings.CurrentMode == 11) {
+                    if (GameSettings.CurrentMode == (int)MoodEnum.RGBFade || GameSettings.CurrentMode == (int)MoodEnum.AnalogClock || GameSettings.CurrentMode == (int)MoodEnum.DigitalClock || GameSettings.CurrentMode == (int)MoodEnum.Flowers) {
                         GameSettings.FadeSpeeds[GameSettings.CurrentMode] = 0f;
                     }
                     uiWait = 1f;
                     uiAlpha = 1f;
                 } else if (Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.DPadUp)
                                   || Microsoft.Xna.Framework.Input.GamePad.GetState(playerIndex).IsButtonDown(Microsoft.Xna.Framework.Input.Buttons.RightThumbstickUp)
-                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && playerIndex == 0)) {
+                                  || (Microsoft.Xna.Framework.Input.Keyboard.GetState().IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Up) && playerIndex == Microsoft.Xna.Framework.PlayerIndex.One)) {
                     GameSettings.ModeExtras[GameSettings.CurrentMode] = Microsoft.Xna.Framework.MathHelper.Clamp(GameSettings.ModeExtras[GameSettings.CurrentMode] + elapsedTime * 0.5f, 0f, 1f);
-                    if (GameSettings.CurrentMode == 0 || GameSettings.CurrentMode == 6 || GameSettings.CurrentMode == 7 || GameSettings.CurrentMode == 11) {
+                    if (GameSettings.CurrentMode == (int)MoodEnum.RGBFade || GameSettings.CurrentMode == (int)MoodEnum.AnalogClock || GameSettings.CurrentMode == (int)MoodEnum.DigitalClock || GameSettings.CurrentMode == (int)MoodEnum.Flowers) {
                         GameSettings.FadeSpeeds[GameSettings.CurrentMode] = 0f;
                     }
                     uiWait = 1f;
@@ -507,61 +507,61 @@ namespace MoodLight {
                         // Hour, minute and second are each split into two digits, padding
                         // single-digit values with a leading 0. For example 7 gives 0 and 7.
                         string time = System.DateTime.Now.Hour.ToString();
-                        int num1;
-                        int num2 = 0;
+                        int hourTens;
+                        int hourOnes = 0;
                         if ((time.Length == 1)) {
-                            num1 = 0;
-                            num2 = System.Convert.ToInt16(time.Substring(0, 1));
+                            hourTens = 0;
+                            hourOnes = System.Convert.ToInt16(time.Substring(0, 1));
                         } else {
-                            num1 = System.Convert.ToInt16(time.Substring(0, 1));
-                            num2 = System.Convert.ToInt16(time.Substring(1, 1));
+                            hourTens = System.Convert.ToInt16(time.Substring(0, 1));
+                            hourOnes = System.Convert.ToInt16(time.Substring(1, 1));
                         }
                         time = System.DateTime.Now.Minute.ToString();
-                        int num3;
-                        int num4 = 0;
+                        int minuteTens;
+                        int minuteOnes = 0;
                         if ((time.Length == 1)) {
-                            num3 = 0;
-                            num4 = System.Convert.ToInt16(time.Substring(0, 1));
+                            minuteTens = 0;
+                            minuteOnes = System.Convert.ToInt16(time.Substring(0, 1));
                         } else {
-                            num3 = System.Convert.ToInt16(time.Substring(0, 1));
-                            num4 = System.Convert.ToInt16(time.Substring(1, 1));
+                            minuteTens = System.Convert.ToInt16(time.Substring(0, 1));
+                            minuteOnes = System.Convert.ToInt16(time.Substring(1, 1));
                         }
                         time = System.DateTime.Now.Second.ToString();
-                        int num5;
-                        int num6 = 0;
+                        int secondTens;
+                        int secondOnes = 0;
                         if ((time.Length == 1)) {
-                            num5 = 0;
-                            num6 = System.Convert.ToInt16(time.Substring(0, 1));
+                            secondTens = 0;
+                            secondOnes = System.Convert.ToInt16(time.Substring(0, 1));
                         } else {
-                            num5 = System.Convert.ToInt16(time.Substring(0, 1));
-                            num6 = System.Convert.ToInt16(time.Substring(1, 1));
+                            secondTens = System.Convert.ToInt16(time.Substring(0, 1));
+                            secondOnes = System.Convert.ToInt16(time.Substring(1, 1));
                         }
                         Microsoft.Xna.Framework.Color draw = Microsoft.Xna.Framework.Color.White;
                         Microsoft.Xna.Framework.Color shadow = (Microsoft.Xna.Framework.Color.Black * 0.1f);
                         spriteBatch.Begin();
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num1), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * hourTens), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (offset + width) * GameSettings.Scale;
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num2), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * hourOnes), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         // The separator advances 0.7 of a cell before and after itself instead of
                         // the full cell plus gap used between digits.
                         position.X += (width * GameSettings.Scale * 0.7f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 10), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 10), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (width * GameSettings.Scale * 0.7f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num3), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * minuteTens), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (offset + width) * GameSettings.Scale;
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num4), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * minuteOnes), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (width * GameSettings.Scale * 0.7f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 10), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 10), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (width * GameSettings.Scale * 0.7f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num5), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * secondTens), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         position.X += (offset + width) * GameSettings.Scale;
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height)), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle((width * num6), 0, width, height)), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * 8), 0, width, height), shadow, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        spriteBatch.Draw(this.textures[0], position, new Microsoft.Xna.Framework.Rectangle((width * secondOnes), 0, width, height), draw, 0f, new Microsoft.Xna.Framework.Vector2(0f, 0f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         spriteBatch.End();
                         break;
                     case MoodEnum.AnalogClock:
@@ -578,26 +578,26 @@ namespace MoodLight {
                         }
                         int minute = System.DateTime.Now.Minute;
                         int second = System.DateTime.Now.Second;
-                        float secondAngle = Microsoft.Xna.Framework.MathHelper.ToRadians(((float)((second / 60f) * 360)));
-                        float minuteAngle = Microsoft.Xna.Framework.MathHelper.ToRadians(((float)((minute / 60f) * 360)));
-                        float hourAngle = Microsoft.Xna.Framework.MathHelper.ToRadians(((float)((hour / 12f) * 360)));
+                        float secondAngle = Microsoft.Xna.Framework.MathHelper.ToRadians((second / 60f) * 360);
+                        float minuteAngle = Microsoft.Xna.Framework.MathHelper.ToRadians((minute / 60f) * 360);
+                        float hourAngle = Microsoft.Xna.Framework.MathHelper.ToRadians((hour / 12f) * 360);
                         int texturesHeight = 308;
                         int texturesWidth = 120;
                         // Hands pivot 249 pixels down the 120 by 308 hand cells. All three hands
                         // use the seconds cell width for the X origin, which is correct because
                         // the cells share one width.
                         int texturesCenter = 249;
-                        Microsoft.Xna.Framework.Rectangle destinationSeconds = new Microsoft.Xna.Framework.Rectangle((texturesWidth * 2), 0, texturesWidth, texturesHeight);
-                        Microsoft.Xna.Framework.Rectangle destinationMinutes = new Microsoft.Xna.Framework.Rectangle(texturesWidth, 0, texturesWidth, texturesHeight);
-                        Microsoft.Xna.Framework.Rectangle destinationHours = new Microsoft.Xna.Framework.Rectangle(0, 0, texturesWidth, texturesHeight);
-                        Microsoft.Xna.Framework.Rectangle rectangleSeconds = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((destinationSeconds.Width * GameSettings.Scale))), ((int)((destinationSeconds.Height * GameSettings.Scale))));
-                        Microsoft.Xna.Framework.Rectangle rectangleMinutes = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((destinationMinutes.Width * GameSettings.Scale))), ((int)((destinationMinutes.Height * GameSettings.Scale))));
-                        Microsoft.Xna.Framework.Rectangle rectangleHours = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((destinationHours.Width * GameSettings.Scale))), ((int)((destinationHours.Height * GameSettings.Scale))));
+                        Microsoft.Xna.Framework.Rectangle sourceSeconds = new Microsoft.Xna.Framework.Rectangle((texturesWidth * 2), 0, texturesWidth, texturesHeight);
+                        Microsoft.Xna.Framework.Rectangle sourceMinutes = new Microsoft.Xna.Framework.Rectangle(texturesWidth, 0, texturesWidth, texturesHeight);
+                        Microsoft.Xna.Framework.Rectangle sourceHours = new Microsoft.Xna.Framework.Rectangle(0, 0, texturesWidth, texturesHeight);
+                        Microsoft.Xna.Framework.Rectangle destinationSeconds = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((sourceSeconds.Width * GameSettings.Scale))), ((int)((sourceSeconds.Height * GameSettings.Scale))));
+                        Microsoft.Xna.Framework.Rectangle destinationMinutes = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((sourceMinutes.Width * GameSettings.Scale))), ((int)((sourceMinutes.Height * GameSettings.Scale))));
+                        Microsoft.Xna.Framework.Rectangle destinationHours = new Microsoft.Xna.Framework.Rectangle(((int)(viewportCenter.X)), ((int)(viewportCenter.Y)), ((int)((sourceHours.Width * GameSettings.Scale))), ((int)((sourceHours.Height * GameSettings.Scale))));
                         Microsoft.Xna.Framework.Color colorBlack = Microsoft.Xna.Framework.Color.Black;
                         this.spriteBatch.Begin();
-                        this.spriteBatch.Draw(textures[1], rectangleSeconds, new Microsoft.Xna.Framework.Rectangle?(destinationSeconds), colorBlack, secondAngle, new Microsoft.Xna.Framework.Vector2(((float)(destinationSeconds.Width)) * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        this.spriteBatch.Draw(textures[1], rectangleMinutes, new Microsoft.Xna.Framework.Rectangle?(destinationMinutes), colorBlack, minuteAngle, new Microsoft.Xna.Framework.Vector2(((float)(destinationSeconds.Width)) * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
-                        this.spriteBatch.Draw(textures[1], rectangleHours, new Microsoft.Xna.Framework.Rectangle?(destinationHours), colorBlack, hourAngle, new Microsoft.Xna.Framework.Vector2(((float)(destinationSeconds.Width)) * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        this.spriteBatch.Draw(textures[1], destinationSeconds, sourceSeconds, colorBlack, secondAngle, new Microsoft.Xna.Framework.Vector2(sourceSeconds.Width * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        this.spriteBatch.Draw(textures[1], destinationMinutes, sourceMinutes, colorBlack, minuteAngle, new Microsoft.Xna.Framework.Vector2(sourceSeconds.Width * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                        this.spriteBatch.Draw(textures[1], destinationHours, sourceHours, colorBlack, hourAngle, new Microsoft.Xna.Framework.Vector2(sourceSeconds.Width * 0.5f, texturesCenter), Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         this.spriteBatch.Draw(textures[0], viewportCenter, null, Microsoft.Xna.Framework.Color.White, 0f, new Microsoft.Xna.Framework.Vector2(this.textures[0].Width * 0.5f, this.textures[0].Height * 0.5f), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         this.spriteBatch.End();
                         break;
@@ -665,37 +665,36 @@ namespace MoodLight {
                 }
                 this.spriteBatch.Begin();
                 if (uiAlpha > 0f && !screenManager.HasScreen) {
-                    this.spriteBatch.Draw(this.rightThumbBtnTexture, new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.89f, viewport.Height * 0.81f), null, Microsoft.Xna.Framework.Color.White * uiAlpha, 0f, new Microsoft.Xna.Framework.Vector2(((float)(rightThumbBtnTexture.Width)), ((float)(rightThumbBtnTexture.Height))) * 0.5f, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    this.spriteBatch.Draw(this.rightThumbBtnTexture, new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.89f, viewport.Height * 0.81f), null, Microsoft.Xna.Framework.Color.White * uiAlpha, 0f, new Microsoft.Xna.Framework.Vector2(rightThumbBtnTexture.Width, rightThumbBtnTexture.Height) * 0.5f, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
 
                     Microsoft.Xna.Framework.Vector2 position = new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.56f, viewport.Height * 0.833f - this.speed1Texture.Height * GameSettings.Scale * 1f);
                     // The width is at least 1 pixel, because a zero-width source rectangle would
                     // draw the whole texture instead of an empty bar.
-                    this.spriteBatch.Draw(this.speed2Texture, position, new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle(0, 0, System.Math.Max(1, (int)(this.speed2Texture.Width * GameSettings.FadeSpeeds[GameSettings.CurrentMode])), this.speed2Texture.Height)), Microsoft.Xna.Framework.Color.White * uiAlpha, 0.0F, Microsoft.Xna.Framework.Vector2.Zero, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    this.spriteBatch.Draw(this.speed2Texture, position, new Microsoft.Xna.Framework.Rectangle(0, 0, System.Math.Max(1, (int)(this.speed2Texture.Width * GameSettings.FadeSpeeds[GameSettings.CurrentMode])), this.speed2Texture.Height), Microsoft.Xna.Framework.Color.White * uiAlpha, 0.0F, Microsoft.Xna.Framework.Vector2.Zero, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                     this.spriteBatch.Draw(this.speed1Texture, position, null, Microsoft.Xna.Framework.Color.White * uiAlpha, 0.0F, Microsoft.Xna.Framework.Vector2.Zero, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                     // These modes get no vertical bar for ModeExtras.
-                    if (GameSettings.CurrentMode != 8 && GameSettings.CurrentMode != 9 && GameSettings.CurrentMode != 4) {
+                    if (GameSettings.CurrentMode != (int)MoodEnum.Bubbles1 && GameSettings.CurrentMode != (int)MoodEnum.Bubbles2 && GameSettings.CurrentMode != (int)MoodEnum.ColorMix) {
                         position = new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.886f - this.speedVert1Texture.Width * GameSettings.Scale * 0.5f, viewportCenter.Y - this.speedVert1Texture.Height * GameSettings.Scale * 0.6f);
                         // The fill grows upward: both the source rectangle and the draw position
                         // are offset by the unfilled part, 1 - ModeExtras, of the bar height.
-                        this.spriteBatch.Draw(this.speedVert2Texture, new Microsoft.Xna.Framework.Vector2(position.X, position.Y + this.speedVert2Texture.Height * GameSettings.Scale * (1 - GameSettings.ModeExtras[GameSettings.CurrentMode])), new Microsoft.Xna.Framework.Rectangle?(new Microsoft.Xna.Framework.Rectangle(0, ((int)((speedVert2Texture.Height * (1f - GameSettings.ModeExtras[GameSettings.CurrentMode])))), speedVert2Texture.Width, ((int)(System.Math.Max(1, ((speedVert2Texture.Height * GameSettings.ModeExtras[GameSettings.CurrentMode])))))))
+                        this.spriteBatch.Draw(this.speedVert2Texture, new Microsoft.Xna.Framework.Vector2(position.X, position.Y + this.speedVert2Texture.Height * GameSettings.Scale * (1 - GameSettings.ModeExtras[GameSettings.CurrentMode])), new Microsoft.Xna.Framework.Rectangle(0, ((int)((speedVert2Texture.Height * (1f - GameSettings.ModeExtras[GameSettings.CurrentMode])))), speedVert2Texture.Width, ((int)(System.Math.Max(1, ((speedVert2Texture.Height * GameSettings.ModeExtras[GameSettings.CurrentMode]))))))
                         , Microsoft.Xna.Framework.Color.White * uiAlpha, 0.0F, new Microsoft.Xna.Framework.Vector2(0, 0), GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                         this.spriteBatch.Draw(this.speedVert1Texture, position, null, Microsoft.Xna.Framework.Color.White * uiAlpha, 0.0F, Microsoft.Xna.Framework.Vector2.Zero, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                     }
                 }
                 // The options hint never fades below 20% opacity, so it stays visible after the
                 // other UI has faded out.
-                this.spriteBatch.Draw(this.optionsBtnTexture, new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.1f, viewport.Height * 0.81f), null, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0f, new Microsoft.Xna.Framework.Vector2(((float)(this.optionsBtnTexture.Width)), ((float)(this.optionsBtnTexture.Height))) * 0.5f, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0.0F);
-                if (this.avaliableControllers && GameSettings.JoinedPlayers.Count > 0) {
-                    float scale2 = GameSettings.Scale * 0.6f;
+                this.spriteBatch.Draw(this.optionsBtnTexture, new Microsoft.Xna.Framework.Vector2(viewport.Width * 0.1f, viewport.Height * 0.81f), null, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0f, new Microsoft.Xna.Framework.Vector2(this.optionsBtnTexture.Width, this.optionsBtnTexture.Height) * 0.5f, GameSettings.Scale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0.0F);
+                if (this.availableControllers && GameSettings.JoinedPlayers.Count > 0) {
                     float spriteScale = 0.6f * GameSettings.Scale;
-                    string text3 = " to join";
+                    string joinText = " to join";
                     Microsoft.Xna.Framework.Vector2 spritePosition = new Microsoft.Xna.Framework.Vector2(150, 160) * GameSettings.Scale;
-                    this.spriteBatch.Draw(this.startBtnTexture, spritePosition, null, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, ((float)(this.startBtnTexture.Height))) * 0.5f, spriteScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    this.spriteBatch.Draw(this.startBtnTexture, spritePosition, null, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, this.startBtnTexture.Height) * 0.5f, spriteScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                     spritePosition.X = spritePosition.X + this.startBtnTexture.Width * spriteScale;
-                    this.spriteBatch.DrawString(this.screenManager.Font, text3, spritePosition, Microsoft.Xna.Framework.Color.Black * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, ((float)(this.screenManager.Font.MeasureString(text3).Y))) * 0.5f, scale2, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    this.spriteBatch.DrawString(this.screenManager.Font, joinText, spritePosition, Microsoft.Xna.Framework.Color.Black * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, this.screenManager.Font.MeasureString(joinText).Y) * 0.5f, spriteScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                     spritePosition.X = spritePosition.X + 1f * GameSettings.Scale;
                     spritePosition.Y = spritePosition.Y + 1f * GameSettings.Scale;
-                    this.spriteBatch.DrawString(this.screenManager.Font, text3, spritePosition, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, ((float)(this.screenManager.Font.MeasureString(text3).Y))) * 0.5f, scale2, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
+                    this.spriteBatch.DrawString(this.screenManager.Font, joinText, spritePosition, Microsoft.Xna.Framework.Color.White * System.Math.Max(0.2f, uiAlpha), 0.0F, new Microsoft.Xna.Framework.Vector2(0f, this.screenManager.Font.MeasureString(joinText).Y) * 0.5f, spriteScale, Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 0f);
                 }
                 this.spriteBatch.End();
             }
