@@ -119,9 +119,8 @@ namespace MoodLight {
             }
             else if(input.IsMenuDown())
             {
-                // The upper bound is 11, the last mood index, and it must stay in step with the
-                // row count used in Draw.
-                selectedMood = Math.Min(11, selectedMood + 1);
+                // The upper bound is the last mood index.
+                selectedMood = Math.Min((int)MoodEnum.enumLength - 1, selectedMood + 1);
                 if (selectedMood >= scrollStartIndex + nrOfRows)
                 {
                     // This keeps the selected row as the bottom visible row. For example,
@@ -148,24 +147,24 @@ namespace MoodLight {
             float alpha = Math.Max(0f, (1f - TransitionPosition) * 4f - 3f);
             // The scrolling lamps stay fully opaque until transition position 0.75 and then fade
             // out by 1.
-            float alpha2 = 1f - Math.Min(1, TransitionPosition * 4f - 3f);
+            float scrollLampAlpha = 1f - Math.Min(1, TransitionPosition * 4f - 3f);
 
             // At transition position 1 both lamp halves meet at X = 860. When the screen is fully
             // on, they open out to X = 445 and X = 1470.
             float lampAposition = MathHelper.Lerp(860f * GameSettings.Scale, 445f * GameSettings.Scale, 1f - TransitionPosition);
             float lampBposition = MathHelper.Lerp(860f * GameSettings.Scale, 1470f * GameSettings.Scale, 1f - TransitionPosition);
 
-            float scr = 1f;
+            float backgroundScaleY = 1f;
             float bgAlpha = 0f;
             if (fadeMainMenu && ScreenState == ScreenState.TransitionOff)
             {              
                 bgAlpha = TransitionPosition;
-                scr = MathHelper.Lerp(1f, 1.09f, TransitionPosition);
+                backgroundScaleY = MathHelper.Lerp(1f, 1.09f, TransitionPosition);
             }
             else if (fadeMainMenu && ScreenState == ScreenState.TransitionOn)
             {              
                 bgAlpha = TransitionPosition;
-                scr = MathHelper.Lerp(1f,  1.09f, TransitionPosition);
+                backgroundScaleY = MathHelper.Lerp(1f,  1.09f, TransitionPosition);
             }
             // The closed lamp grows from 0.915 to full size as the screen transitions off.
             float lampScale = MathHelper.Lerp(0.915f , 1f, TransitionPosition);
@@ -178,15 +177,15 @@ namespace MoodLight {
             // sliding 100 units left as it does.
             ScreenManager.SpriteBatch.Draw(menu_settingsBackgroundTexture, new Vector2 (GameSettings.ScreenCenter.X + ((-100 *GameSettings.Scale)) * TransitionPosition , GameSettings.ScreenCenter.Y), null,
                                            Color.White  , 0, new Vector2(menu_settingsBackgroundTexture.Width * 0.5f, menu_settingsBackgroundTexture.Height * 0.5f)
-                                    , new Vector2(1 - TransitionPosition, scr) * GameSettings.Scale, SpriteEffects.None, 0);
+                                    , new Vector2(1 - TransitionPosition, backgroundScaleY) * GameSettings.Scale, SpriteEffects.None, 0);
             
           
              // Lamps when scrolling 
              ScreenManager.SpriteBatch.Draw(menu_lampATexture, new Vector2(lampAposition, GameSettings.ScreenCenter.Y), null,
-                 (Color.White * alpha2) * 0.7f, 0, new Vector2(menu_lampATexture.Width * 1.0f, (int)(menu_lampATexture.Height * 0.5f)),
+                 (Color.White * scrollLampAlpha) * 0.7f, 0, new Vector2(menu_lampATexture.Width * 1.0f, (int)(menu_lampATexture.Height * 0.5f)),
                  GameSettings.Scale, SpriteEffects.None, 0);
              ScreenManager.SpriteBatch.Draw(menu_lampBTexture, new Vector2(lampBposition, GameSettings.ScreenCenter.Y), null,
-                 (Color.White * alpha2) * 0.7f, 0, new Vector2(menu_lampBTexture.Width * 0.0f, (int)(menu_lampBTexture.Height * 0.5f)),
+                 (Color.White * scrollLampAlpha) * 0.7f, 0, new Vector2(menu_lampBTexture.Width * 0.0f, (int)(menu_lampBTexture.Height * 0.5f)),
                  GameSettings.Scale, SpriteEffects.None, 0);
              
              // Lamp A
@@ -196,7 +195,7 @@ namespace MoodLight {
             // Lamp B
            
             ScreenManager.SpriteBatch.Draw (menu_lampTexture, new Vector2(lampBposition, GameSettings.ScreenCenter.Y),
-             new Rectangle((int)(menu_lampTexture.Width * 0.5f),0,(int)(menu_lampTexture.Width * 0.5f), (int)(menu_lampTexture.Height)),
+             new Rectangle((int)(menu_lampTexture.Width * 0.5f),0,(int)(menu_lampTexture.Width * 0.5f), menu_lampTexture.Height),
              (Color.White * bgAlpha), 0, new Vector2(( (menu_lampTexture.Width * 0.5f)  * 0.0f) , (int)(menu_lampTexture.Height  * 0.5f))
              , lampScale * GameSettings.Scale , SpriteEffects.None, 0);          
                   
@@ -212,7 +211,7 @@ namespace MoodLight {
                     Color.White * alpha * 0.7f, 0, Vector2.Zero, GameSettings.Scale, SpriteEffects.None, 0);
             }
             // Draws 'scroll down arrow' if there are stars/item below
-            if (scrollStopIndex < nrOfRows + 6)
+            if (scrollStopIndex < (int)MoodEnum.enumLength)
             {
                 ScreenManager.SpriteBatch.Draw(ArrowTexture, new Vector2
                     (480 * GameSettings.Scale, 760 * GameSettings.Scale), null,

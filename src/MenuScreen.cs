@@ -164,7 +164,7 @@ namespace MoodLight
 
             // Draw Screen Title
             Vector2 menutitleposition = new Vector2(1200 * GameSettings.Scale, 300 * GameSettings.Scale);
-            Vector2 ttitleOrigin = Vector2.Zero;
+            Vector2 titleOrigin = Vector2.Zero;
             // The title is black, faded in proportion to how far the screen is on.
             Color titleColor = new Color(0, 0, 0) * (1 - TransitionPosition);
             float titleScale = 0.8f * GameSettings.Scale;
@@ -173,7 +173,7 @@ namespace MoodLight
             menutitleposition.Y -= transitionOffset * 100;
 
             // The title rises by up to 100 units while the screen is off.
-            spriteBatch.DrawString(font, this.menuTitle, menutitleposition, titleColor, 0, ttitleOrigin, titleScale, SpriteEffects.None, 0);
+            spriteBatch.DrawString(font, this.menuTitle, menutitleposition, titleColor, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
 
             spriteBatch.End();
         }

@@ -89,16 +89,16 @@ namespace MoodLight
             {
                 if (input.IsNewButtonRelease(Buttons.Y) || input.IsNewKeyRelease(Keys.Y))
                 {
-                    bool hasNoScreen = false;
+                    bool hasTrialScreen = false;
                     foreach (GameScreen screen in screens)
                     {
                         if (screen is TrialScreen)
                         {
-                            hasNoScreen = true;
+                            hasTrialScreen = true;
                             break;
                         }
                     }
-                    if (!hasNoScreen)
+                    if (!hasTrialScreen)
                     {
                         AddScreen(new TrialScreen());
                     }
@@ -178,16 +178,16 @@ namespace MoodLight
 
             if (GameSettings.IsTrial)
             {
-                bool hasNoScreen = false;
+                bool hasTrialScreen = false;
                 foreach (GameScreen screen in screens)
                 {
                     if (screen is TrialScreen)
                     {
-                        hasNoScreen = true;
+                        hasTrialScreen = true;
                         break;
                     }
                 }
-                if (!hasNoScreen)
+                if (!hasTrialScreen)
                 {
                     // The buy hint is drawn only after a player has joined, because otherwise the
                     // press-Start overlay below takes over the screen.

@@ -157,6 +157,6 @@ namespace MoodLight
             
             ScreenManager.SpriteBatch.End();
         }
+        #endregion
     }
 }
-        #endregion
