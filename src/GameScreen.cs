@@ -210,7 +210,7 @@ namespace MoodLight
             {
                 // For example, 0.016 s elapsed over a 0.5 s transition moves the position by
                 // 0.032, which takes about 31 updates.
-                transitionDelta = (float)(elapsedTime / time);
+                transitionDelta = elapsedTime / time;
             }
 
             this.transitionPosition += (transitionDelta * direction);

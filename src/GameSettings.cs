@@ -40,7 +40,7 @@ namespace MoodLight
         /// <summary>
         /// One entry per avatar slot, matching NrOfAvatars.
         /// </summary>
-        public static AnimationType[] CurrentAvatarAnimation = new AnimationType[4];
+        public static AnimationType[] CurrentAvatarAnimation = new AnimationType[NrOfAvatars];
         
         /// <summary>
         /// Linear scan of signed-in gamers; false when nobody is signed in.
@@ -120,10 +120,10 @@ namespace MoodLight
             SleepTimerSeconds = 60 * 10;
             DisplayAvatar = false;
 
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < (int)MoodEnum.enumLength; i++)
                 FadeSpeeds[i] = 0.25f;
 
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < (int)MoodEnum.enumLength; i++)
                 ModeExtras[i] = 0.5f;
 
             // Marked complete before any file read, so Update stops starting new loads even if the
@@ -161,12 +161,12 @@ namespace MoodLight
                     // The stored list must hold at least 12 floats; a shorter list throws into the
                     // empty catch and leaves the remaining values as already set.
                     float[] tmpValues = (float[])reader.ReadContentAs(typeof(float[]), null);
-                    for(int i=0;i<12;i++)
+                    for(int i=0;i<(int)MoodEnum.enumLength;i++)
                         ModeExtras[i] = tmpValues[i];
                     reader.ReadEndElement();
                     reader.ReadStartElement("fadeSpeeds");
                     tmpValues = (float[])reader.ReadContentAs(typeof(float[]), null);
-                    for (int i = 0; i < 12; i++)
+                    for (int i = 0; i < (int)MoodEnum.enumLength; i++)
                         FadeSpeeds[i] = tmpValues[i];
                     reader.ReadEndElement();
                     reader.ReadStartElement("useSleepTimer");

@@ -51,7 +51,6 @@ namespace MoodLight
             // frame with the previous one.
             LastMouseStates = CurrentMouseStates;
             CurrentMouseStates = Mouse.GetState();
-            CurrentMouseStates = Mouse.GetState();
 
             // Counts frames since the pointer last moved; a move after more than 30 still frames
             // is reported as a left press.
@@ -106,7 +105,7 @@ namespace MoodLight
         {
             return CurrentMouseStates.LeftButton == ButtonState.Pressed;
         }
-        public Vector2 GetMousePostion()
+        public Vector2 GetMousePosition()
         {
             return new Vector2(CurrentMouseStates.X, CurrentMouseStates.Y);
         }
@@ -205,7 +204,7 @@ namespace MoodLight
             }
             // The out parameter must be assigned before the loop, since the loop may not run when
             // nobody has joined.
-            playerIndex = 0;
+            playerIndex = PlayerIndex.One;
             foreach (PlayerIndex _playerIndex in GameSettings.JoinedPlayers)
             {
                 if (IsNewKeyPress(key, _playerIndex, out playerIndex))
@@ -228,7 +227,7 @@ namespace MoodLight
                 return (CurrentGamePadStates[i].IsButtonDown(button) && LastGamePadStates[i].IsButtonUp(button));
             }
 
-            playerIndex = (PlayerIndex)0;
+            playerIndex = PlayerIndex.One;
             foreach (PlayerIndex _playerIndex in GameSettings.JoinedPlayers)
             {
                 if (IsNewButtonPress(button, _playerIndex, out playerIndex))
@@ -405,7 +404,7 @@ namespace MoodLight
             {
                 if (leftThumbStickReleased[i] && CurrentGamePadStates[i].ThumbSticks.Left.X > 0.40f)
                 {
-                    leftThumbStickReleased[i] = false; ;
+                    leftThumbStickReleased[i] = false;
                     return true;
                 }
             }
@@ -415,7 +414,7 @@ namespace MoodLight
         {
             if (leftThumbStickReleased[playerIndex] && CurrentGamePadStates[playerIndex].ThumbSticks.Left.X > 0.40f)
             {
-                leftThumbStickReleased[playerIndex] = false; ;
+                leftThumbStickReleased[playerIndex] = false;
                 return true;
             }
             return false;
@@ -500,7 +499,7 @@ namespace MoodLight
             {
                 if (CurrentGamePadStates[i].ThumbSticks.Left.X > 0.40f)
                 {
-                    leftThumbStickReleased[i] = false; ;
+                    leftThumbStickReleased[i] = false;
                     return true;
                 }
             }
@@ -511,7 +510,7 @@ namespace MoodLight
         {
             if (CurrentGamePadStates[playerIndex].ThumbSticks.Left.X > 0.40f)
             {
-                leftThumbStickReleased[playerIndex] = false; ;
+                leftThumbStickReleased[playerIndex] = false;
                 return true;
             }
             return false;
@@ -595,7 +594,7 @@ namespace MoodLight
             {
                 if (rightThumbStickReleased[i] && CurrentGamePadStates[i].ThumbSticks.Right.X > 0.40f)
                 {
-                    rightThumbStickReleased[i] = false; ;
+                    rightThumbStickReleased[i] = false;
                     return true;
                 }
             }
@@ -605,7 +604,7 @@ namespace MoodLight
         {
             if (rightThumbStickReleased[playerIndex] && CurrentGamePadStates[playerIndex].ThumbSticks.Right.X > 0.40f)
             {
-                rightThumbStickReleased[playerIndex] = false; ;
+                rightThumbStickReleased[playerIndex] = false;
                 return true;
             }
             return false;
@@ -689,7 +688,7 @@ namespace MoodLight
             {
                 if (CurrentGamePadStates[i].ThumbSticks.Right.X > 0.40f)
                 {
-                    rightThumbStickReleased[i] = false; ;
+                    rightThumbStickReleased[i] = false;
                     return true;
                 }
             }
@@ -700,7 +699,7 @@ namespace MoodLight
         {
             if (CurrentGamePadStates[playerIndex].ThumbSticks.Right.X > 0.40f)
             {
-                rightThumbStickReleased[playerIndex] = false; ;
+                rightThumbStickReleased[playerIndex] = false;
                 return true;
             }
             return false;

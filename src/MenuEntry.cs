@@ -42,7 +42,7 @@ namespace MoodLight {
             // When the menu selection changes, entries gradually fade between
             // their selected and deselected appearance, rather than instantly
             // popping to the new state.
-            float fadeSpeed = (float)elapsedTime * 4;
+            float fadeSpeed = elapsedTime * 4;
             // selectionFade stays between 0 and 1. At 4 per second, a full fade takes a quarter of
             // a second.
             if (isSelected)
@@ -77,7 +77,7 @@ namespace MoodLight {
             SpriteFont font = screenManager.Font;
             // The text is centred on position both horizontally and vertically, so the caller
             // passes the entry's centre point.
-            Vector2 textOrigin = new Vector2(font.MeasureString(text).X * 0.5f, (int)(font.LineSpacing / 2));
+            Vector2 textOrigin = new Vector2(font.MeasureString(text).X * 0.5f, font.LineSpacing / 2);
             spriteBatch.DrawString(font, text, position, color, 0, textOrigin, textScale, SpriteEffects.None, 0);
             
             // Draw lampoff            

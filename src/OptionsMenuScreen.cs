@@ -147,17 +147,17 @@ namespace MoodLight
             {
                 // The lamp fades in during the last third of the transition. At position 0.5 it is
                 // 0.25, and it reaches 1 at position 0.
-                fade = 0.5f + ((float)Math.Min(1, (1 - this.TransitionPosition) * 3 - 2) * 0.5f);
+                fade = 0.5f + (Math.Min(1, (1 - this.TransitionPosition) * 3 - 2) * 0.5f);
             }
             else
             {
                 // In all other states the lamp is fully opaque only at position 0, and the value
                 // falls to 0 by position 1/6.
-                fade = (float)Math.Min(1, ((1 - this.TransitionPosition) * 6) - 5);
+                fade = Math.Min(1, ((1 - this.TransitionPosition) * 6) - 5);
             }
 
             // Fade the background texture when not in menu
-            float inScreenMeterFade = 1 - (float)Math.Min(1, TransitionPosition * 2 - 1f);
+            float inScreenMeterFade = 1 - Math.Min(1, TransitionPosition * 2 - 1f);
 
             // Time
             totalTime += elapsedTime;
